@@ -81,7 +81,6 @@ public class Machine {
     public string Run(string command) {
         var words = command.Split(' ');
         var number = words.Length > 1 && int.TryParse(words[1], out var n) ? n : 0;
-        var sound = typeof(AudioController).GetMethod(command, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
         var said = "";
         switch (words[0]) {
             case "betup": said = Press(betController.betUpButton, betController.BetUp); break;
@@ -98,6 +97,8 @@ public class Machine {
             case "hide": Send("OnDisable"); break;
             case "show": Send("OnEnable"); break;
             default:
+                var sound = typeof(AudioController).GetMethod(command,
+                    BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
                 if (sound == null) {
                     said = "unknown command\n";
                 }
@@ -138,7 +139,10 @@ public class Machine {
         return "";
     }
 
-    private static string Lit(GameObject[] objects) {
+    /// <summary>
+    /// "1" for each object that is active, "0" for each that is not, in order.
+    /// </summary>
+    public static string Lit(GameObject[] objects) {
         return string.Concat(objects.Select(o => o.activeSelf ? "1" : "0"));
     }
 

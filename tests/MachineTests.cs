@@ -19,10 +19,6 @@ public class MachineTests {
         return machine;
     }
 
-    private static string Lit(GameObject[] objects) {
-        return string.Concat(objects.Select(o => o.activeSelf ? "1" : "0"));
-    }
-
     [Fact]
     public void BetStepsThroughItsBands() {
         var bet = StartMachine(1000).betController;
@@ -47,20 +43,20 @@ public class MachineTests {
         machine.betController.IncreaseLines();
         machine.betController.DecreaseLines();
         Assert.Equal("<color=white>LINES:</color> 3", machine.betController.linesText.text);
-        Assert.Equal("11100", Lit(machine.lightController.betLights));
+        Assert.Equal("11100", Machine.Lit(machine.lightController.betLights));
         var restored = Machine.Build();
         restored.Start();
         Assert.Equal(3, restored.betController.numberOfLinesSelected);
-        Assert.Equal("11100", Lit(restored.lightController.betLights));
+        Assert.Equal("11100", Machine.Lit(restored.lightController.betLights));
     }
 
     [Fact]
     public void ChosenPaylinesFlashForASecond() {
         var machine = StartMachine(1000);
         machine.betLineController.ShowLines(3);
-        Assert.Equal("11100", Lit(machine.lightController.betLines));
+        Assert.Equal("11100", Machine.Lit(machine.lightController.betLines));
         MonoBehaviour.PassTime(1);
-        Assert.Equal("00000", Lit(machine.lightController.betLines));
+        Assert.Equal("00000", Machine.Lit(machine.lightController.betLines));
     }
 
     [Fact]
