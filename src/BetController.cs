@@ -242,7 +242,7 @@ public class BetController : MonoBehaviour {
     private bool CanIncrementLines() {
         // The line count is capped at 5, matching the five entries in the flash table, and the
         // cost of one more line must fit the balance.
-        return numberOfLinesSelected < 5 && !(currentBet * (numberOfLinesSelected + 1) > tokenController.tokens);
+        return numberOfLinesSelected < 5 && currentBet * (numberOfLinesSelected + 1) <= tokenController.tokens;
     }
 
     public bool CanDecrementLines() {
